@@ -5,7 +5,7 @@ using System.Linq;
 using Vector.ODXStudio.Config;
 using Vector.ODXToolset.ODX220Model;
 using Vector.ODXToolset.ODX220Tools;
-using Vector.ODXStudio.Logging;
+using Vector.ODXStudio.Log;
 using Vector.ODXStudio.Helpers;
 
 namespace Vector.ODXStudio.ProjectModel
