@@ -71,32 +71,21 @@ namespace ProjectModel.Tests
             Assert.Null(mApi.GetProjectItemGroupByName("Engine"));
         }
 
-        [Fact]
-        public void DeleteProjectFile_AsksFirstForAReadOnlyFile()
+        [Theory]
+        [InlineData(DialogResult.Yes, true)]
+        [InlineData(DialogResult.No, false)]
+        public void DeleteProjectFile_AsksFirstForAReadOnlyFile(DialogResult answer, bool deleted)
         {
             WriteFile("notes.txt", "notes");
             mApi.IncludeProjectFile(@".\notes.txt", "Others", false, "notes.txt", "1");
             File.SetAttributes(Abs("notes.txt"), FileAttributes.ReadOnly);
             var shown = new List<string>();
 
-            Assert.True(Answer(DialogResult.Yes, shown, () => mApi.DeleteProjectFile("notes.txt")));
+            Assert.Equal(deleted, Answer(answer, shown, () => mApi.DeleteProjectFile("notes.txt")));
 
             Assert.Equal(new[] { "The file 'notes.txt' is read-only. Do you want to delete it anyway?" }, shown);
-            Assert.False(File.Exists(Abs("notes.txt")));
-            Assert.False(mApi.IsProjectFile("notes.txt"));
-        }
-
-        [Fact]
-        public void DeleteProjectFile_KeepsAReadOnlyFileWhenAnsweredNo()
-        {
-            WriteFile("notes.txt", "notes");
-            mApi.IncludeProjectFile(@".\notes.txt", "Others", false, "notes.txt", "1");
-            File.SetAttributes(Abs("notes.txt"), FileAttributes.ReadOnly);
-
-            Assert.False(Answer(DialogResult.No, new List<string>(), () => mApi.DeleteProjectFile("notes.txt")));
-
-            Assert.True(File.Exists(Abs("notes.txt")));
-            Assert.True(mApi.IsProjectFile("notes.txt"));
+            Assert.Equal(!deleted, File.Exists(Abs("notes.txt")));
+            Assert.Equal(!deleted, mApi.IsProjectFile("notes.txt"));
         }
 
         [Fact]
