@@ -544,7 +544,7 @@ namespace Vector.ODXStudio.ProjectModel
                 // showMsgBox is.
                 if (!DeleteProjectFolder(location))
                 {
-                    Directory.Delete(path);
+                    Directory.Delete(Path.Combine(mPhysicalProjectPath, path));
                 }
             }
             catch (Exception ex)
@@ -824,23 +824,19 @@ namespace Vector.ODXStudio.ProjectModel
                 return true;
             }
 
-            // renames the sub-path of all sub-folder items in the project config
+            // renames the sub-path of all items under the sub-folder in the project config
             char separator = Path.DirectorySeparatorChar;
             if (mOdxStudioProject.ProjectItems != null)
             {
                 foreach (ODXStudioProjectItemGroup group in mOdxStudioProject.ProjectItems)
                 {
-                    if (group.Type != ODXStudioProjectItemGroupType.FOLDER)
-                    {
-                        continue;
-                    }
-
                     foreach (ODXStudioProjectItemGroupItem item in group.Item)
                     {
                         // The trailing separator keeps old "A" from matching a sibling such as
                         // "AB\X". With old "A" and new "B", the location "A\X\Y" becomes "B\X\Y".
-                        // Only FOLDER items are rewritten, and the entry for the new folder itself
-                        // was added by IncludeProjectFolder above.
+                        // Every item under the old folder is rewritten, folders and files alike,
+                        // and the entry for the new folder itself was added by IncludeProjectFolder
+                        // above.
                         string subPathWithSep = oldSubpath + separator;
                         if (item.Location.StartsWith(subPathWithSep, StringComparison.InvariantCultureIgnoreCase))
                         {
@@ -1350,7 +1346,8 @@ namespace Vector.ODXStudio.ProjectModel
         {
             // This is an iterator, so nothing runs until it is enumerated, and it reads the
             // configuration as it is at that time. Items stored with or without a leading ".\"
-            // both match.
+            // both match. The backslash added to both sides keeps "Data" from matching the
+            // sibling "DataSet\d.txt".
             if (mOdxStudioProject != null)
             {
                 subPath = subPath.TrimStart(".\\", StringComparison.Ordinal);
@@ -1366,8 +1363,8 @@ namespace Vector.ODXStudio.ProjectModel
 
                         foreach (ODXStudioProjectItemGroupItem item in (ODXStudioProjectItemGroupItem[])@group.Item.Clone())
                         {
-                            if (item.Location.StartsWith(subPath, StringComparison.InvariantCultureIgnoreCase)
-                                || item.Location.StartsWith(dotSubpath, StringComparison.InvariantCultureIgnoreCase))
+                            if ((item.Location + "\\").StartsWith(subPath + "\\", StringComparison.InvariantCultureIgnoreCase)
+                                || (item.Location + "\\").StartsWith(dotSubpath + "\\", StringComparison.InvariantCultureIgnoreCase))
                             {
                                 yield return item.Location;
                             }
@@ -1385,7 +1382,8 @@ namespace Vector.ODXStudio.ProjectModel
         public IEnumerable<string> GetRecursiveSubFolders(string subPath)
         {
             // This is a deferred iterator like GetRecursiveSubFolderFiles. Folder items stored
-            // with or without a leading ".\" both match.
+            // with or without a leading ".\" both match, the folder itself among them, but not a
+            // sibling such as "DataSet".
             if (mOdxStudioProject != null)
             {
                 subPath = subPath.TrimStart(".\\", StringComparison.Ordinal);
@@ -1401,8 +1399,8 @@ namespace Vector.ODXStudio.ProjectModel
 
                         foreach (ODXStudioProjectItemGroupItem item in (ODXStudioProjectItemGroupItem[])@group.Item.Clone())
                         {
-                            if (item.Location.StartsWith(subPath, StringComparison.InvariantCultureIgnoreCase)
-                                || item.Location.StartsWith(dotSubpath, StringComparison.InvariantCultureIgnoreCase))
+                            if ((item.Location + "\\").StartsWith(subPath + "\\", StringComparison.InvariantCultureIgnoreCase)
+                                || (item.Location + "\\").StartsWith(dotSubpath + "\\", StringComparison.InvariantCultureIgnoreCase))
                             {
                                 yield return item.Location;
                             }

@@ -102,12 +102,14 @@ namespace ProjectModel.Tests
         public void DeleteFolders_RemoveThemFromDiskAndConfiguration()
         {
             Directory.CreateDirectory(Abs("Loose"));
+            Directory.CreateDirectory(Abs("Relative"));
             mApi.CreateProjectFolder("Data");
             mApi.CreateBackupFolder("Backup");
             File.WriteAllText(Abs(@"Backup\old.odx"), "old");
             File.SetAttributes(Abs(@"Backup\old.odx"), FileAttributes.ReadOnly);
 
             Assert.True(mApi.DeleteFolder(Abs("Loose"), true));
+            Assert.True(mApi.DeleteFolder("Relative", false));
             Assert.True(mApi.DeleteProjectFolder("Data"));
             Assert.True(mApi.DeleteBackupFolder("Backup"));
 
@@ -117,12 +119,13 @@ namespace ProjectModel.Tests
         }
 
         [Fact]
-        public void RenameFolders_RewriteNestedFolderItemsButNotSiblings()
+        public void RenameFolders_RewriteNestedItemsButNotSiblings()
         {
             string separator = Path.DirectorySeparatorChar.ToString();
             mApi.CreateProjectFolder("A");
             mApi.CreateProjectFolder("AB");
             mApi.IncludeProjectFolder("A" + separator + "X");
+            mApi.IncludeProjectFile("Engine", "BaseVariants", true, "A" + separator + "a.odx", "1");
             Directory.CreateDirectory(Abs("Loose"));
 
             Assert.True(mApi.RenameProjectFolder("A", "B"));
@@ -132,6 +135,7 @@ namespace ProjectModel.Tests
             Assert.True(Directory.Exists(Abs("B")));
             Assert.False(Directory.Exists(Abs("A")));
             Assert.True(Directory.Exists(Abs("Moved")));
+            Assert.True(mApi.IsProjectFile("B" + separator + "a.odx"));
         }
 
         [Fact]
@@ -140,6 +144,7 @@ namespace ProjectModel.Tests
             mApi.IncludeProjectFile("Engine", "BaseVariants", true, @"Data\Sub\a.odx", "1");
             mApi.IncludeProjectFile(@".\Data\b.txt", "Others", false, @".\Data\b.txt", "1");
             mApi.IncludeProjectFile(@".\Other\c.txt", "Others", false, @"Other\c.txt", "1");
+            mApi.IncludeProjectFile(@".\DataSet\d.txt", "Others", false, @"DataSet\d.txt", "1");
 
             Assert.Equal(new[] { @"Data\Sub\a.odx", @".\Data\b.txt" }, mApi.GetRecursiveSubFolderFiles(@".\Data"));
             Assert.Equal(new[] { "Data", @"Data\Sub" }, mApi.GetRecursiveSubFolders("Data"));
