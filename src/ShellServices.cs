@@ -24,8 +24,8 @@ namespace Vector.ODXStudio.ProjectModel
     /// </summary>
     private const Int32 SHGFI_USEFILEATTRIBUTES = 0x000000010;     // use passed dwFileAttribute 
 
-    [DllImport ( "gdi32" )]
-    private static extern void DeleteObject ( IntPtr lObject );
+    [DllImport ( "user32" )]
+    private static extern bool DestroyIcon ( IntPtr hIcon );
 
     /// <summary>
     /// The layout must match the native SHFILEINFO structure that the shell fills in; the fixed
@@ -34,16 +34,16 @@ namespace Vector.ODXStudio.ProjectModel
     [StructLayout ( LayoutKind.Sequential, CharSet = CharSet.Auto )]
     private struct SHFILEINFO
     {
-      public int hIcon;
+      public IntPtr hIcon;
       public int iIcon;
       public int dwAttributes;
-      [MarshalAs ( UnmanagedType.ByValTStr, SizeConst = 256 )]
+      [MarshalAs ( UnmanagedType.ByValTStr, SizeConst = 260 )]
       public string szDisplayName;
       [MarshalAs ( UnmanagedType.ByValTStr, SizeConst = 80 )]
       public string szTypeName;
     }
 
-    [DllImport ( "shell32.dll" )]
+    [DllImport ( "shell32.dll", CharSet = CharSet.Auto )]
     private static extern Int32 SHGetFileInfo ( string pszPath,
                                                 Int32 dwAttributes,
                                                 ref SHFILEINFO psfi,
@@ -105,14 +105,15 @@ namespace Vector.ODXStudio.ProjectModel
 
       if ( 0 != SHGetFileInfo ( strFilePath, 128, ref shfi, Marshal.SizeOf ( shfi ), flags ) )
       {
-        IntPtr hIcon = new IntPtr ( shfi.hIcon );
+        IntPtr hIcon = shfi.hIcon;
         // The result stays null when the call fails or returns no icon handle.
         if ( !hIcon.Equals ( IntPtr.Zero ) )
         {
-          icon = Icon.FromHandle ( hIcon );
+          // The clone owns a copy, so the shell's handle can be destroyed.
+          icon = (Icon) Icon.FromHandle ( hIcon ).Clone ( );
         }
 
-        DeleteObject ( hIcon );
+        DestroyIcon ( hIcon );
       }
 
       return icon;

@@ -8,13 +8,13 @@
 #define SHGFI_ICON 0x100
 #define SHGFI_TYPENAME 0x400
 
-/* SHFILEINFO as Mono marshals ShellServices' declaration on Linux (CharSet.Auto is UTF-8). */
+/* The shell's SHFILEINFO; its strings are char, as Mono marshals CharSet.Auto on Linux (UTF-8). */
 typedef struct
 {
-  int hIcon;
+  void *hIcon;
   int iIcon;
   int dwAttributes;
-  char szDisplayName[256];
+  char szDisplayName[260];
   char szTypeName[80];
 } SHFILEINFO;
 
