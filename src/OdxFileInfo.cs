@@ -107,7 +107,7 @@ namespace Vector.ODXStudio.ProjectModel
                     // rejects it.
                     nStart = sBuffer.IndexOf('"', nStart) + 1;
                     int nEnd = sBuffer.IndexOf('"', nStart);
-                    if (nEnd <= nStart)
+                    if (nStart == 0 || nEnd <= nStart)
                     {
                         IsOdxFile = false;
                         LastError = String.Format("{0} is not a valid ODX file. No valid MODEL-VERSION", File);

@@ -85,7 +85,7 @@ namespace Vector.ODXStudio.ProjectModel
       OdxFileInfo = new OdxFileInfo ( File );
 
       // File location where to find the file - if relative path, it is completed with the projects path
-      string fileFullPath = System.IO.Path.GetFullPath ( file ).ToLowerInvariant ( );
+      string fileFullPath = System.IO.Path.GetFullPath ( System.IO.Path.Combine ( physicalProjectPath, file ) ).ToLowerInvariant ( );
 
       // Collect project file information
       foreach ( var itemGroup in odxStudioProject.ProjectItems )
@@ -95,7 +95,7 @@ namespace Vector.ODXStudio.ProjectModel
         foreach ( var item in itemGroup.Item )
         {
           // Physical location from project file (project handler on comparison)
-          string fileLocation = System.IO.Path.Combine ( physicalProjectPath, item.Location ).ToLowerInvariant ( );
+          string fileLocation = System.IO.Path.GetFullPath ( System.IO.Path.Combine ( physicalProjectPath, item.Location ) ).ToLowerInvariant ( );
           // Both sides are lowercased, so the path match ignores case, e.g. "Data\ECU.odx" matches
           // "data\ecu.ODX".
           if ( fileLocation == fileFullPath )

@@ -381,6 +381,8 @@ namespace Vector.ODXStudio.ProjectModel
         // Remove the path part to the project directory
         if ( absoluteFilePath == PhysicalProjectPath )
           return string.Empty;
+        else if ( string.IsNullOrEmpty ( PhysicalProjectPath ) )
+          return absoluteFilePath;
         else
           return absoluteFilePath.Replace ( PhysicalProjectPath + "\\", string.Empty );
       }
