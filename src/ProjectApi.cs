@@ -912,11 +912,11 @@ namespace Vector.ODXStudio.ProjectModel
                         // The short name becomes the group name. NewProjectFile adds the item to
                         // an existing group of that name, so files sharing a short name share one
                         // group. The item keeps its old revision.
-                        string revision = mExtendedOdxFileInfo.CategoryShortname;
-                        if (!string.IsNullOrEmpty(revision))
+                        string categoryShortname = mExtendedOdxFileInfo.CategoryShortname;
+                        if (!string.IsNullOrEmpty(categoryShortname))
                         {
                             //first include then exclude, so that if the include fails we don't delete something we couldn't include
-                            if (IncludeProjectFile(revision, groupArrayItem.Category, true, newLocation, groupItem.Revision) &&
+                            if (IncludeProjectFile(categoryShortname, groupArrayItem.Category, true, newLocation, groupItem.Revision) &&
                                 ExcludeProjectFile(oldLocation))
                             {
                                 return true;
@@ -1322,7 +1322,7 @@ namespace Vector.ODXStudio.ProjectModel
                     // The loop iterates a copy of the items, so removing through ItemArrayList
                     // does not change the sequence being enumerated. Only the first
                     // case-insensitive match is removed.
-                    foreach (ODXStudioProjectItemGroupItem item in (ODXStudioProjectItemGroupItem[])@group.Item.Clone())
+                    foreach (ODXStudioProjectItemGroupItem item in (ODXStudioProjectItemGroupItem[])group.Item.Clone())
                     {
                         if (item.Location.Equals(subpath, StringComparison.InvariantCultureIgnoreCase))
                         {
@@ -1361,7 +1361,7 @@ namespace Vector.ODXStudio.ProjectModel
                             continue;
                         }
 
-                        foreach (ODXStudioProjectItemGroupItem item in (ODXStudioProjectItemGroupItem[])@group.Item.Clone())
+                        foreach (ODXStudioProjectItemGroupItem item in (ODXStudioProjectItemGroupItem[])group.Item.Clone())
                         {
                             if ((item.Location + "\\").StartsWith(subPath + "\\", StringComparison.InvariantCultureIgnoreCase)
                                 || (item.Location + "\\").StartsWith(dotSubpath + "\\", StringComparison.InvariantCultureIgnoreCase))
@@ -1397,7 +1397,7 @@ namespace Vector.ODXStudio.ProjectModel
                             continue;
                         }
 
-                        foreach (ODXStudioProjectItemGroupItem item in (ODXStudioProjectItemGroupItem[])@group.Item.Clone())
+                        foreach (ODXStudioProjectItemGroupItem item in (ODXStudioProjectItemGroupItem[])group.Item.Clone())
                         {
                             if ((item.Location + "\\").StartsWith(subPath + "\\", StringComparison.InvariantCultureIgnoreCase)
                                 || (item.Location + "\\").StartsWith(dotSubpath + "\\", StringComparison.InvariantCultureIgnoreCase))
@@ -1432,7 +1432,7 @@ namespace Vector.ODXStudio.ProjectModel
 
                     // The loop iterates a copy of the items, and only the first matching backup
                     // entry is removed.
-                    foreach (ODXStudioProjectItemGroupItem item in (ODXStudioProjectItemGroupItem[])@group.Item.Clone())
+                    foreach (ODXStudioProjectItemGroupItem item in (ODXStudioProjectItemGroupItem[])group.Item.Clone())
                     {
                         if (item.Location.Equals(subpath, StringComparison.InvariantCultureIgnoreCase))
                         {
