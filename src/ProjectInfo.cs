@@ -463,8 +463,7 @@ namespace Vector.ODXStudio.ProjectModel
     {
       // No caching: each call creates a new object and rescans the project against the current
       // project path.
-      ProjectFileInfo projectFileInfo = new ProjectFileInfo ( file, mOdxStudioProject, PhysicalProjectPath );
-      return projectFileInfo;
+      return new ProjectFileInfo ( file, mOdxStudioProject, PhysicalProjectPath );
     }
 
     /// <summary>
