@@ -103,7 +103,7 @@ namespace Vector.ODXStudio.ProjectModel
 
       Icon icon = null;
 
-      if ( 0 != SHGetFileInfo ( strFilePath, 128, ref shfi, Marshal.SizeOf ( shfi ), flags ) )
+      if ( 0 != SHGetFileInfo ( strFilePath, (Int32) FileAttributes.Normal, ref shfi, Marshal.SizeOf ( shfi ), flags ) )
       {
         IntPtr hIcon = shfi.hIcon;
         // The result stays null when the call fails or returns no icon handle.
